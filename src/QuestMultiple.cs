@@ -1,0 +1,111 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Quest made of sub-quests; it completes only when every requirement reports COMPLETED, and with a
+/// timer only if that happens before the timer reaches zero.
+/// </summary>
+public class QuestMultiple : Quest {
+	
+	private bool _requirementsCompleted = false;
+	private List<Quest> _requirements = new List<Quest>();
+	
+	public QuestTimer timer;
+	public bool removingQuest = false;
+	
+	public QuestMultiple(int questID, int npcID) {
+		_ID = questID;
+		_NPC = npcID;
+	}
+	
+	public void AddRequirements(Quest req) {
+		_requirements.Add(req);
+	}
+	
+	public void RemoveRequirements(Quest req) {
+		_requirements.Remove(req);
+	}
+	
+	/// <summary>
+	/// Also updates completion state as a side effect, so calling it is what lets the quest finish.
+	/// </summary>
+	public int GetCompletionCount() {
+		int counter = 0;
+		
+		foreach (Quest _req in _requirements) {
+			if (_req.requirementType == RequirementTypes.COMPLETED) {
+				counter++;
+			}
+		}
+		
+		// Check completion status
+		CheckCompletionStatus(counter);
+		
+		return counter;
+	}
+	
+	/// <summary>
+	/// With a timer attached, completion is left to CheckTimer so the timer can be stopped first.
+	/// </summary>
+	private void CheckCompletionStatus(int completedRequirements) {
+		if (completedRequirements == _requirements.Count) {
+			_requirementsCompleted = true;
+			
+			if (timer == null) {
+				requirementType = RequirementTypes.COMPLETED;
+			}
+		}
+	}
+	
+	public void CheckTimer(float time) {
+		if (timer != null) {
+			timer.CountdownTimer(time);
+
+			// Completing with any time left stops the countdown; at exactly zero with requirements
+			// unmet the quest fails.
+			if (timer.GetTimer != 0) {
+				if (_requirementsCompleted) {
+					timer.DeactivateTimer();
+					requirementType = RequirementTypes.COMPLETED;
+				}
+			} else if (timer.GetTimer == 0 && _requirementsCompleted == false) {
+				string questName = "Failed Quest: " + GameManager.instance.questManager.GetQuestInformation(ID, "name");
+				GameManager.instance.uiManager.UpdateTracker(questName, true, null);
+				DisableQuestTracking();
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Marks the quest FAILED and flags it for removal, striking out each requirement's tracker
+	/// entry.
+	/// </summary>
+	private void DisableQuestTracking() {
+		requirementType = RequirementTypes.FAILED;
+		removingQuest = true;
+		
+		foreach (Quest _req in _requirements) {
+			GameManager.instance.uiManager.UpdateTracker("X", false, _req.GetTracker());
+		}
+	}
+	
+	/// <summary>
+	/// Moves the quest from in-progress back to available on both the manager and the owning NPC,
+	/// then stops tracking it.
+	/// </summary>
+	public void ResetQuest() {
+		QuestManager questManager = GameManager.instance.questManager;
+		NPCBehaviour npc = GameManager.instance.npcManager.npcList[NPC];
+		
+		questManager.ChangeQuestList(questManager.GetProgressQuestList, questManager.GetAvailableQuestList, ID);
+		npc.ChangeQuestList(npc.GetProgressQuestList, npc.GetAvailableQuestList, ID);
+		questManager.TrackedQuests.Remove(this);
+		questManager.ChangeQuestStatus(_ID, "available");
+	}
+	
+	public List<Quest> GetRequirementsList {
+		get {
+			return _requirements;
+		}
+	}
+}
