@@ -108,6 +108,8 @@ public class NPCBehaviour : MonoBehaviour{
 			
 			GameManager.instance.uiManager.ShowNPCPanel(true, this.gameObject, interactionText);
 			GameManager.instance.uiManager.ShowInteractionPopUp(false, "Interact");
+			// Opening the dialogue is the talk that TALK requirements on this NPC wait for.
+			GameManager.instance.questManager.CheckForRequirement(Quest.RequirementTypes.TALK, referenceID);
 			
 			// Check if NPC has any special option
 			if (npcOption != NPCOptions.NONE) {
