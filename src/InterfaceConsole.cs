@@ -16,7 +16,9 @@ public class InterfaceConsole : MonoBehaviour {
 
 	Color _fadeColor;
 
-	void Start ()
+	// Awake, not Start: a console line written in the frame the interface is created (the
+	// "loaded" message of a continued game) must find the starting colour already read.
+	void Awake ()
 	{
 		_startColor = GetComponent<UnityEngine.UI.Image> ().color;
 		_fadeColor = _startColor;
