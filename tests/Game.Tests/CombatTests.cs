@@ -7,16 +7,19 @@ public class CombatTests : GameTest
     public void ThrowAimsAtAnEnemyWithinFiveElseAheadPokeHitsOnContactAndBlockStopsTheHit()
     {
         NewGame();
-        Press("Throw");
-        // The nearest enemy, the vessel, is 5.8 away: the shuriken flies the way the player faces.
-        Assert.Equal(new Vector2(0, -15), Body("Player shuriken(Clone)").velocity);
-
+        // Touching an enemy deals the damage of the last attack: 0 before the poke.
         Press("Poke");
         WalkTo(4.5f, 3f);
         Assert.Equal(0f, Health("Vessel"));
 
+        WalkTo(0f, -6f);
+        Press("Throw");
+        // No enemy within 5: the shuriken flies the way the player faces.
+        Assert.Equal(new Vector2(0, -15), Body("Player shuriken(Clone)").velocity);
+
+        // The bandit is 4.3 away, up and to the left of the player, who faces up.
         WalkTo(-8f, 4.2f);
-        Wait(1.5f);
+        Wait(1.6f);
         Press("Throw");
         Wait(0.5f);
         Assert.True(Health("Enemy Range(Clone)") < 1f);
