@@ -65,8 +65,8 @@ public class CombatAttack
     /// <returns>returns true once the combo is completed and the skill is cast</returns>
     public bool Check()
     {
-        // A gap longer than allowedTime since the last matched key drops a combo in progress back
-        // to its first key; at the default 0.3 s, a second key 0.31 s after the first starts over.
+        // A gap longer than allowedTime since the last matched key drops the combo back to its
+        // first key; at the default 0.3 s, a second key 0.31 s after the first starts over.
         if (_currentIndex > 0 && Time.time > _timeLastButtonPressed + allowedTime)
         {
             ResetCombo();
