@@ -13,7 +13,15 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public float fillAmount = 1f;
+        [SerializeField]
+        float m_FillAmount = 1f;
+
+        // Kept between 0 and 1, as Unity does.
+        public float fillAmount
+        {
+            get { return m_FillAmount; }
+            set { m_FillAmount = Mathf.Clamp(value, 0f, 1f); }
+        }
     }
 
     public sealed class Outline : Behaviour

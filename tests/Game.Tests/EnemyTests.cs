@@ -73,7 +73,7 @@ public class EnemyTests : GameTest
         Assert.True(BossBar() < 1f);
 
         ThrowUntilDead(boss);
-        Assert.True(BossBar() <= 0f);
+        Assert.Equal(0f, BossBar());
         Wait(5);
         Assert.Null(GameObject.Find("BossName"));
     }
