@@ -66,6 +66,7 @@ public class WorldTests : GameTest
         Assert.Equal(saved, Player.transform.position);
         Assert.Equal(1, Player.inventory.itemsList[30]);
         Assert.Equal("Visit the Hermit\nTalk to the Hermit\n[Completed]\n", Texts("QuestTracker_Panel"));
+        Assert.True(GameObject.Find("Console").GetComponent<Image>().color.a > 0);
     }
 
     [Fact]
