@@ -185,7 +185,7 @@ namespace UnityEngine
 
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute)))
             {
                 return false;
             }
@@ -211,7 +211,7 @@ namespace UnityEngine
                 return allowCollection && IsSerializableType(t.GetGenericArguments()[0], false);
             }
             string ns = t.Namespace ?? "";
-            return t.IsSerializable && !t.IsGenericType && !t.IsAbstract && ns != "System" && !ns.StartsWith("System.");
+            return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericType && !t.IsAbstract && ns != "System" && !ns.StartsWith("System.");
         }
 
         static object CloneValue(object value, Dictionary<Object, Object> map)
