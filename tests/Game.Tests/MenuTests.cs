@@ -57,26 +57,26 @@ public class MenuTests : GameTest
         Assert.Equal(new[] { 3, 2, 1 }, Game.npcManager.npcList[1].GetAvailableQuestList);
     }
 
-    [Fact]
-    public void CreditsRunFromTheMenuAndAfterTheWinAndAnyKeySkipsThem()
+    // CREDITS on the Menu; the win's way to the credits is played in QuestTests.
+    static void OpenCredits()
     {
         Load("Menu");
         Wait(0.1f);
         Step("Vertical", -1);
         Press("Submit");
+    }
+
+    [Fact]
+    public void CreditsScrollBackToTheSplashScreenAndAnyKeySkipsThem()
+    {
+        OpenCredits();
         Wait(6f);
         Assert.Equal("Game Design\nQuests and Story\nThe design team\nProgramming\nGameplay\nThe programming team\n(c) The developers\n", Texts("Canvas"));
         Assert.Equal(2, GameObject.Find("Canvas").GetComponentsInChildren<Image>().Length);
         Wait(16f);
         Assert.Equal(0, Application.loadedLevel);
 
-        NewGame();
-        Game.GameWin = true;
-        Press("Cancel");
-        Step("Horizontal", 1);
-        Press("Submit");
-        Wait(0.1f);
-        Assert.Equal(3, Application.loadedLevel);
+        OpenCredits();
         Press("Cancel");
         Wait(5f);
         Assert.True(GUI.color.a > 0.7f);
