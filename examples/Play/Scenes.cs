@@ -106,6 +106,8 @@ public static class Scenes
         boss.enemyName = "Bringer of Darkness";
         boss.isBoss = true;
         boss.maxHealth = 60;
+        // The boss waits in its area instead of patrolling out of it.
+        boss.minIdle = boss.maxIdle = 3600;
 
         EnemySpawner pillarSpawner = Spawner("Pillar Spawner", -15, -6, EnemyBehaviour.EnemyTypes.MELEE);
         pillarSpawner.willSpawn = false;

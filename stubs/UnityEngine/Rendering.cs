@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public Bounds bounds
         {
-            get { return new Bounds(Vector3.zero, new Vector3(width / pixelsPerUnit, height / pixelsPerUnit, 0)); }
+            get { return new Bounds(new Vector3(width / pixelsPerUnit, height / pixelsPerUnit, 0)); }
         }
     }
 
@@ -43,7 +43,7 @@ namespace UnityEngine
 
         public virtual Bounds bounds
         {
-            get { return new Bounds(transform.position, Vector3.zero); }
+            get { return new Bounds(Vector3.zero); }
         }
     }
 
@@ -59,7 +59,7 @@ namespace UnityEngine
             {
                 Vector3 size = sprite == null ? Vector3.zero : sprite.bounds.size;
                 Vector3 scale = transform.localScale;
-                return new Bounds(transform.position, new Vector3(size.x * scale.x, size.y * scale.y, 0));
+                return new Bounds(new Vector3(size.x * scale.x, size.y * scale.y, 0));
             }
         }
     }

@@ -55,6 +55,7 @@ public class MenuTests : GameTest
         Assert.True(Game.isNewGame);
         Assert.Equal(5, GameObject.Find("Lives_Panel").transform.childCount);
         Assert.Equal(new[] { 3, 2, 1 }, Game.npcManager.npcList[1].GetAvailableQuestList);
+        Assert.Equal(new[] { 5 }, Game.npcManager.npcList[2].GetAvailableQuestList);
     }
 
     // CREDITS on the Menu; the win's way to the credits is played in QuestTests.
