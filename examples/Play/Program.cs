@@ -69,7 +69,7 @@ public static class Program
     // Prints what the screen shows: the scene, the player's position and the active UI objects.
     static void Show()
     {
-        Console.WriteLine("Scene: " + Application.loadedLevel + " " + SceneName());
+        Console.WriteLine("Scene: " + Application.loadedLevel + " " + Scenes.NameOf(Application.loadedLevel));
         GameObject player = GameObject.Find("Player");
         if (player != null)
         {
@@ -83,12 +83,6 @@ public static class Program
                 Print(root.transform, 0);
             }
         }
-    }
-
-    static string SceneName()
-    {
-        string[] names = { "SplashScreen", "World00", "Menu", "CreditsScreen", "World01" };
-        return names[Application.loadedLevel];
     }
 
     static void Print(Transform t, int depth)

@@ -9,13 +9,26 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
+    static readonly KeyValuePair<string, Action>[] BuildList =
+    {
+        new KeyValuePair<string, Action>("SplashScreen", SplashScreen),
+        new KeyValuePair<string, Action>("World00", World00),
+        new KeyValuePair<string, Action>("Menu", Menu),
+        new KeyValuePair<string, Action>("CreditsScreen", CreditsScreen),
+        new KeyValuePair<string, Action>("World01", World01),
+    };
+
     public static void Register()
     {
-        Host.AddScene("SplashScreen", SplashScreen);
-        Host.AddScene("World00", World00);
-        Host.AddScene("Menu", Menu);
-        Host.AddScene("CreditsScreen", CreditsScreen);
-        Host.AddScene("World01", World01);
+        foreach (KeyValuePair<string, Action> scene in BuildList)
+        {
+            Host.AddScene(scene.Key, scene.Value);
+        }
+    }
+
+    public static string NameOf(int index)
+    {
+        return BuildList[index].Key;
     }
 
     static void SplashScreen()
@@ -135,7 +148,7 @@ public static class Scenes
         prop.maxHealth = 5;
         prop.loot.Add(new Loot { itemDrop = Resources.Load<GameObject>("Items/Potion") });
 
-        GameObject savePoint = Trigger(new GameObject("Save Point"), 0, -3);
+        GameObject savePoint = Trigger(Placed(new GameObject("Save Point"), 0, -3));
         savePoint.AddComponent<SavePointBehaviour>();
         new GameObject("Save Particle").AddComponent<ParticleSystem>().transform.SetParent(savePoint.transform, false);
 
@@ -143,7 +156,7 @@ public static class Scenes
         key.name = "Old Key";
         key.AddComponent<InteractiveObject>().interactableFeedback = Resources.Load<ParticleSystem>("FeedbackParticles/Particle_Interactable");
 
-        InteractiveDoor door = Trigger(Sprite("Door", -3, -3), -3, -3).AddComponent<InteractiveDoor>();
+        InteractiveDoor door = Trigger(Sprite("Door", -3, -3)).AddComponent<InteractiveDoor>();
         door.referenceID = 30;
         door.interactionType = NPCBehaviour.InteractionTypes.INTERACT;
         door.doorColor = new Color(1f, 0.8f, 0.2f);
@@ -166,7 +179,7 @@ public static class Scenes
 
     static GameObject MakeCamera(bool follow)
     {
-        GameObject camera = Placed(new GameObject("Main Camera"), 0, 0);
+        GameObject camera = new GameObject("Main Camera");
         camera.transform.position = new Vector3(0, 0, -10);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
@@ -196,10 +209,10 @@ public static class Scenes
         return go;
     }
 
-    static GameObject Trigger(GameObject go, float x, float y)
+    static GameObject Trigger(GameObject go)
     {
         go.AddComponent<BoxCollider2D>().isTrigger = true;
-        return Placed(go, x, y);
+        return go;
     }
 
     static GameObject UIObject(string name, Transform parent)
@@ -211,7 +224,7 @@ public static class Scenes
 
     static void Npc(int id, string name, float x, float y, NPCBehaviour.NPCOptions option, string text)
     {
-        NPCBehaviour npc = Trigger(Sprite(name, x, y), x, y).AddComponent<NPCBehaviour>();
+        NPCBehaviour npc = Trigger(Sprite(name, x, y)).AddComponent<NPCBehaviour>();
         npc.referenceID = id;
         npc.characterName = name;
         npc.npcOption = option;
@@ -229,7 +242,7 @@ public static class Scenes
 
     static void Teleport(float x, float y, string level, Vector3 arrival)
     {
-        TeleportBehaviour teleport = Trigger(new GameObject("Teleport to " + level), x, y).AddComponent<TeleportBehaviour>();
+        TeleportBehaviour teleport = Trigger(Placed(new GameObject("Teleport to " + level), x, y)).AddComponent<TeleportBehaviour>();
         teleport.levelName = level;
         teleport.teleportPosition = arrival;
     }

@@ -44,7 +44,12 @@ namespace UnityEngine
 
         string State
         {
-            get { return _state ?? (_state = states.Split(',')[0].Split(':')[0].Trim()); }
+            get { return _state ?? (_state = DefaultState); }
+        }
+
+        string DefaultState
+        {
+            get { return states.Split(',')[0].Split(':')[0].Trim(); }
         }
 
         // Called once a frame: follows the bool-bound states, else advances time in the state.
@@ -71,7 +76,7 @@ namespace UnityEngine
                     currentIsBound = true;
                 }
             }
-            string next = bound ?? (currentIsBound ? states.Split(',')[0].Split(':')[0].Trim() : current);
+            string next = bound ?? (currentIsBound ? DefaultState : current);
             if (next != current)
             {
                 Play(next);

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the few host-side members (not Unity's) through which the start
 // program and the tests play the engine player's part.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -13,7 +14,7 @@ namespace UnityEngine
         public static void AddScene(string name, Action build)
         {
             int index = SceneManagement.SceneManager.scenes.FindIndex(s => s.Key == name);
-            var scene = new System.Collections.Generic.KeyValuePair<string, Action>(name, build);
+            KeyValuePair<string, Action> scene = new KeyValuePair<string, Action>(name, build);
             if (index < 0)
             {
                 SceneManagement.SceneManager.scenes.Add(scene);

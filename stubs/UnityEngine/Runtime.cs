@@ -120,8 +120,8 @@ namespace UnityEngine
                 if (_persistentDataPath == null)
                 {
                     _persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity3d", "Game");
+                    Directory.CreateDirectory(_persistentDataPath);
                 }
-                Directory.CreateDirectory(_persistentDataPath);
                 return _persistentDataPath;
             }
             set { _persistentDataPath = value; }
