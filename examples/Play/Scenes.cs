@@ -125,7 +125,7 @@ public static class Scenes
         EnemySpawner pillarSpawner = Spawner("Pillar Spawner", -15, -6, EnemyBehaviour.EnemyTypes.MELEE);
         pillarSpawner.willSpawn = false;
         pillarSpawner.manualSpawn = true;
-        pillarSpawner.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        Trigger(pillarSpawner.gameObject);
         GameObject pillar = Sprite("Pillar", -12, -6);
         pillar.tag = "Enemy";
         pillar.AddComponent<BoxCollider2D>();

@@ -132,21 +132,19 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.objects)
-            {
-                if (!go.destroyed && go.name == name && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
+            return FirstActive(go => go.name == name);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
+            return FirstActive(go => go.tag == tag);
+        }
+
+        static GameObject FirstActive(Predicate<GameObject> match)
+        {
             foreach (GameObject go in Engine.objects)
             {
-                if (!go.destroyed && go.tag == tag && go.activeInHierarchy)
+                if (!go.destroyed && match(go) && go.activeInHierarchy)
                 {
                     return go;
                 }

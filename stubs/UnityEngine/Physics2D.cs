@@ -182,6 +182,7 @@ namespace UnityEngine
             }
 
             List<Collider2D> colliders = Colliders();
+            List<Rigidbody2D> bodies = colliders.ConvertAll(c => c.Body);
             HashSet<Tuple<Collider2D, Collider2D>> now = new HashSet<Tuple<Collider2D, Collider2D>>();
             List<Tuple<Collider2D, Collider2D>> entered = new List<Tuple<Collider2D, Collider2D>>();
             for (int i = 0; i < colliders.Count; i++)
@@ -190,9 +191,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i];
                     Collider2D b = colliders[j];
-                    Rigidbody2D bodyA = a.Body;
-                    Rigidbody2D bodyB = b.Body;
-                    if ((bodyA == null && bodyB == null) || bodyA == bodyB || !a.Overlaps(b))
+                    if ((bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j] || !a.Overlaps(b))
                     {
                         continue;
                     }
