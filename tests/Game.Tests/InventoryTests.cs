@@ -18,7 +18,7 @@ public class InventoryTests : GameTest
             EnemyBehaviour slime = System.Array.Find(Object.FindObjectsOfType<EnemyBehaviour>(), e => e.referenceID == 1 && e.GetRemainingHealth > 0);
             if (slime != null)
             {
-                QuestTests.Walk(slime.transform.position.x, slime.transform.position.y);
+                Walk(slime.transform.position.x, slime.transform.position.y);
             }
             Wait(0.5f);
         }
@@ -32,7 +32,7 @@ public class InventoryTests : GameTest
     public void InventoryShowsItemsAndUsesPotionsAsDoesTheQuickPotion()
     {
         NewGame();
-        QuestTests.Hunt(4, 1); // the vessel, for its potion
+        Hunt(4, 1); // the vessel, for its potion
         Press("Inventory");
         Assert.Equal("x1\nPOTION\n(Usable)\nA small flask that restores one heart.\n", Texts("Inventory_Panel(Clone)"));
         Press("Submit");
@@ -41,7 +41,7 @@ public class InventoryTests : GameTest
         Press("Cancel");
         Assert.Null(GameObject.Find("Inventory_Panel(Clone)"));
 
-        QuestTests.Hunt(2, 1); // a bandit, for a blue crystal
+        Hunt(2, 1); // a bandit, for a blue crystal
         int health = Hurt();
         Press("Inventory");
         Step("Horizontal", 1);
@@ -56,11 +56,11 @@ public class InventoryTests : GameTest
         Host.SetButton("Block", false);
         Assert.Null(GameObject.Find("Inventory_Panel(Clone)"));
 
-        QuestTests.TalkTo("Smith"); // Crystal Delivery pays a potion
+        TalkTo("Smith"); // Crystal Delivery pays a potion
         Step("Vertical", -1);
-        QuestTests.AcceptSelectedQuest();
+        AcceptSelectedQuest();
         Step("Vertical", -1);
-        QuestTests.ReturnSelectedQuest();
+        ReturnSelectedQuest();
         Press("Cancel");
         Assert.Equal("x1\n", Potions);
         health = Hurt();
@@ -97,7 +97,7 @@ public class InventoryTests : GameTest
     public void TheSmithUpgradesTheSwordForCrystals()
     {
         NewGame();
-        QuestTests.TalkTo("Smith");
+        TalkTo("Smith");
         Press("Submit");
         Wait(0.1f);
         Assert.Equal("Reinforce Equipment\n", Texts("Upgrade Option Text"));
@@ -112,17 +112,17 @@ public class InventoryTests : GameTest
         Press("Cancel");
         Assert.Null(GameObject.Find("NPCUpgrade_Panel(Clone)"));
 
-        QuestTests.TalkTo("Elder");
+        TalkTo("Elder");
         Step("Vertical", 1); // Slime Trouble, for its crystals
-        QuestTests.AcceptSelectedQuest();
+        AcceptSelectedQuest();
         Press("Cancel");
-        QuestTests.Hunt(1, 3);
-        QuestTests.TalkTo("Elder");
-        QuestTests.ReturnSelectedQuest();
+        Hunt(1, 3);
+        TalkTo("Elder");
+        ReturnSelectedQuest();
         Press("Cancel");
 
         int damage = Game.weaponManager.GetMeleeDamage("max");
-        QuestTests.TalkTo("Smith");
+        TalkTo("Smith");
         Press("Submit");
         Wait(0.1f);
         Assert.Equal("4/4\n2/2\n", Texts("ReinforceCosts"));

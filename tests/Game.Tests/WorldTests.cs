@@ -44,13 +44,10 @@ public class WorldTests : GameTest
     public void LoadContinuesWhereTheGameWasSaved()
     {
         NewGame();
-        WalkTo(2.5f, 0);
-        Press("Submit");
-        Press("Submit");
-        Press("Submit");
+        TalkTo("Elder");
+        AcceptSelectedQuest();
         Press("Cancel");
-        WalkTo(0, 2.5f);
-        Press("Submit");
+        TalkTo("Hermit");
         Press("Cancel");
         WalkTo(3, -3);
         Press("Submit");
