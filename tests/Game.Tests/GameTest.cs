@@ -152,6 +152,16 @@ public abstract class GameTest : IDisposable
         Press("Submit");
     }
 
+    // Accepts the Elder's first quest, Visit the Hermit, and meets its TALK requirement.
+    protected static void VisitTheHermit()
+    {
+        TalkTo("Elder");
+        AcceptSelectedQuest();
+        Press("Cancel");
+        TalkTo("Hermit");
+        Press("Cancel");
+    }
+
     // Throws shurikens at enemies of that kind until that many are dead, walking over what they
     // drop, and holding Block against hits but while walking; each dead one is respawned by its
     // spawner. Throw aims at the first enemy within 5 in the scene's order, so the player stands

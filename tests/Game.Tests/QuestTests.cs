@@ -99,11 +99,7 @@ public class QuestTests : GameTest
     public void ATimedQuestFailsWhenItsMinuteRunsOutAndIsOfferedAgain()
     {
         NewGame();
-        TalkTo("Elder");
-        AcceptSelectedQuest();
-        Press("Cancel");
-        TalkTo("Hermit");
-        Press("Cancel");
+        VisitTheHermit();
         TalkTo("Elder");
         ReturnSelectedQuest();
         Assert.Equal("Bandit Hunt\nPelts\nSlime Trouble\n", Texts("QuestList"));

@@ -44,11 +44,7 @@ public class WorldTests : GameTest
     public void LoadContinuesWhereTheGameWasSaved()
     {
         NewGame();
-        TalkTo("Elder");
-        AcceptSelectedQuest();
-        Press("Cancel");
-        TalkTo("Hermit");
-        Press("Cancel");
+        VisitTheHermit();
         WalkTo(3, -3);
         Press("Submit");
         SaveAtTheSavePoint();
