@@ -156,22 +156,7 @@ namespace UnityEngine
         // The awake, enabled scripts on active scene objects, in creation order.
         internal static List<MonoBehaviour> Scripts()
         {
-            List<MonoBehaviour> list = new List<MonoBehaviour>();
-            foreach (GameObject go in objects)
-            {
-                if (go.destroyed || !go.activeInHierarchy)
-                {
-                    continue;
-                }
-                foreach (Component c in go.components)
-                {
-                    if (c is MonoBehaviour script && script.awoken && script.enabled)
-                    {
-                        list.Add(script);
-                    }
-                }
-            }
-            return list;
+            return Object.FindObjectsOfType<MonoBehaviour>().Where(s => s.awoken && s.enabled).ToList();
         }
 
         static bool Runs(MonoBehaviour script)
@@ -218,10 +203,9 @@ namespace UnityEngine
             Broadcast("Update");
             StepCoroutines();
             StepInvokes();
-            foreach (GameObject go in objects.ToArray())
+            foreach (Animator animator in Object.FindObjectsOfType<Animator>())
             {
-                Animator animator = go.GetComponent<Animator>();
-                if (animator != null && !go.destroyed && animator.enabled && go.activeInHierarchy)
+                if (animator.enabled)
                 {
                     animator.Advance();
                 }

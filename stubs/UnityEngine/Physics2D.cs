@@ -154,31 +154,16 @@ namespace UnityEngine
 
         static List<Collider2D> Colliders()
         {
-            List<Collider2D> list = new List<Collider2D>();
-            foreach (GameObject go in Engine.objects)
-            {
-                foreach (Component c in go.components)
-                {
-                    if (c is Collider2D col && col.Live)
-                    {
-                        list.Add(col);
-                    }
-                }
-            }
-            return list;
+            return new List<Collider2D>(Object.FindObjectsOfType<Collider2D>()).FindAll(c => c.Live);
         }
 
         // Moves every body by its velocity, then sends enter and exit messages for the pairs whose
         // overlap began or ended.
         internal static void Step()
         {
-            foreach (GameObject go in Engine.objects.ToArray())
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
-                Rigidbody2D body = go.GetComponent<Rigidbody2D>();
-                if (body != null && !body.destroyed && go.activeInHierarchy)
-                {
-                    go.transform.position = go.transform.position + (Vector3)(body.velocity * Time.deltaTime);
-                }
+                body.transform.position = body.transform.position + (Vector3)(body.velocity * Time.deltaTime);
             }
 
             List<Collider2D> colliders = Colliders();
