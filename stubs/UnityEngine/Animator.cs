@@ -12,7 +12,6 @@ namespace UnityEngine
         public float length = 1f;
 
         readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
         string _state;
         float _timeInState;
 
@@ -21,9 +20,9 @@ namespace UnityEngine
             _bools[name] = value;
         }
 
+        // No state here is chosen by a float parameter, so the value is not kept.
         public void SetFloat(string name, float value)
         {
-            _floats[name] = value;
         }
 
         public void Play(string stateName)
