@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine: the animator controller asset is not rebuilt. An Animator holds a
 // comma list of states: the first is the default, "Name:Param" is entered while bool parameter
 // Param is true (the first such state in the list wins) and left for the default when Param turns
-// false. Every state lasts `length` seconds.
+// false. Every state lasts `length` seconds. "Name>Child" (or "Name:Param>Child") switches the
+// child object named Child on while the state plays and off otherwise, as a clip's activation
+// curve does.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -34,6 +36,21 @@ namespace UnityEngine
         {
             _state = stateName;
             _timeInState = normalizedTime * length;
+            foreach (string entry in states.Split(','))
+            {
+                string[] parts = entry.Split('>');
+                if (parts.Length < 2)
+                {
+                    continue;
+                }
+                foreach (Transform child in transform)
+                {
+                    if (child.name == parts[1].Trim())
+                    {
+                        child.gameObject.SetActive(parts[0].Split(':')[0].Trim() == stateName);
+                    }
+                }
+            }
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -48,7 +65,7 @@ namespace UnityEngine
 
         string DefaultState
         {
-            get { return states.Split(',')[0].Split(':')[0].Trim(); }
+            get { return states.Split(',')[0].Split(':', '>')[0].Trim(); }
         }
 
         // Called once a frame: follows the bool-bound states, else advances time in the state.
@@ -59,7 +76,7 @@ namespace UnityEngine
             bool currentIsBound = false;
             foreach (string entry in states.Split(','))
             {
-                string[] parts = entry.Split(':');
+                string[] parts = entry.Split('>')[0].Split(':');
                 if (parts.Length < 2)
                 {
                     continue;

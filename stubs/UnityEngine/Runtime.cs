@@ -119,7 +119,7 @@ namespace UnityEngine
             {
                 if (_persistentDataPath == null)
                 {
-                    _persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity3d", "Game");
+                    _persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "unity3d", "Game");
                     Directory.CreateDirectory(_persistentDataPath);
                 }
                 return _persistentDataPath;

@@ -7,9 +7,10 @@ public class CombatTests : GameTest
     public void ThrowAimsAtAnEnemyWithinFiveElseAheadPokeHitsOnContactAndBlockStopsTheHit()
     {
         NewGame();
-        // Touching an enemy deals the damage of the last attack: 0 before the poke.
-        Press("Poke");
+        // Touching an enemy deals the damage of the last attack: 0 before any; a poke then hits it.
         WalkTo(4.5f, 3f);
+        Assert.Equal(1f, Health("Vessel"));
+        Press("Poke");
         Assert.Equal(0f, Health("Vessel"));
 
         WalkTo(0f, -6f);

@@ -9,9 +9,12 @@ public class EnemyTests : GameTest
         NewGame();
         Wait(4);
         Assert.NotEqual(new Vector3(10, 0, 0), Spawned("Melee Spawner").transform.position);
-        Fight("Melee Spawner", 8f, -1f, "Wolf Pelt(Clone)");
+        Fight("Melee Spawner", 8f, -1f, 2, "Wolf Pelt(Clone)");
         WalkTo(-8f, -3f);
-        Fight("Range Spawner", -8f, 6f, "Blue Crystal(Clone)");
+        // The slime's slashes leave too few hearts for the bandit: R restores them.
+        Host.PressKey(KeyCode.R);
+        Host.Frame();
+        Fight("Range Spawner", -8f, 6f, 1, "Blue Crystal(Clone)");
     }
 
     [Fact]
@@ -72,30 +75,35 @@ public class EnemyTests : GameTest
         Assert.Equal(boss.GetRemainingHealth, BossBar());
         Assert.True(BossBar() < 1f);
 
+        Host.SetButton("Block", true);
         ThrowUntilDead(boss);
+        Host.SetButton("Block", false);
         Assert.Equal(0f, BossBar());
         Wait(5);
         Assert.Null(GameObject.Find("BossName"));
     }
 
-    // Stands at (x, y) until the spawner's enemy hurts the player, then kills it with throws behind
-    // the shield and watches it drop its loot, fade out, go and come back.
-    void Fight(string spawner, float x, float y, string loot)
+    // Stands at (x, y) while the spawner's enemy hurts the player that many times, a heart each,
+    // then kills it with throws behind the shield and watches it drop its loot, fade out without
+    // hurting the player, go and come back.
+    void Fight(string spawner, float x, float y, int hits, string loot)
     {
-        int health = Player.CurrentHealth;
         WalkTo(x, y);
-        Wait(3);
-        Assert.True(Player.CurrentHealth < health);
+        int health = Player.CurrentHealth;
+        Wait(hits * 2.5f);
+        Assert.Equal(health - hits, Player.CurrentHealth);
 
         EnemyBehaviour enemy = Spawned(spawner);
         Host.SetButton("Block", true);
         ThrowUntilDead(enemy);
         Host.SetButton("Block", false);
+        health = Player.CurrentHealth;
         Assert.NotNull(GameObject.Find(loot));
         Wait(1);
         Assert.InRange(enemy.GetComponent<Renderer>().material.color.a, 0.01f, 0.99f);
         Wait(1);
         Assert.True(enemy == null);
+        Assert.Equal(health, Player.CurrentHealth);
         Wait(5);
         Assert.Equal(1f, Spawned(spawner).GetRemainingHealth);
     }

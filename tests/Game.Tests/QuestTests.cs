@@ -107,10 +107,12 @@ public class QuestTests : GameTest
         Press("Cancel");
         Assert.Equal("Bandit Hunt\n0:59\nDefeat Bandit\n0/1\n", Tracker);
 
-        // The minute is of game time, which a hit from a passing enemy slows for a moment.
+        // The minute is of game time; the shield stops the slashes of a passing slime.
+        Host.SetButton("Block", true);
         Wait(58);
         Assert.Contains("Bandit Hunt\n0:0", Tracker);
         Wait(3);
+        Host.SetButton("Block", false);
         Assert.Equal("Bandit Hunt\nFailed\nDefeat Bandit\nX\n", Tracker);
         Assert.Contains("Failed Quest: Bandit Hunt\n", Texts("Console"));
         Assert.Empty(Game.questManager.TrackedQuests);
