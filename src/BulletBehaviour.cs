@@ -187,9 +187,7 @@ public class BulletBehaviour : MonoBehaviour {
     /// <param name="dir"></param>
     public void SetDirection(Vector2 dir)
     {
-        // Uses the stored _direction rather than the dir parameter, so ShootToTarget must set
-        // _direction first.
-        GetComponent<Rigidbody2D>().velocity = _direction * bulletSpeed;
+        GetComponent<Rigidbody2D>().velocity = dir * bulletSpeed;
         // Scaling an unnormalized offset can exceed bulletSpeed; clamping keeps far targets from
         // flying faster, while near targets still move slower.
         GetComponent<Rigidbody2D>().velocity = Vector2.ClampMagnitude(GetComponent<Rigidbody2D>().velocity, bulletSpeed);

@@ -153,7 +153,7 @@ public class GameManager : MonoBehaviour {
 			// The binder restricts deserialized types to GameData, primitives, strings, arrays and
 			// System generic collections of these.
 			bf.Binder = new GameDataBinder();
-			FileStream file = File.Open(Application.persistentDataPath + "/Vibra_CS176.dat", FileMode.Open);
+			using FileStream file = File.Open(Application.persistentDataPath + "/Vibra_CS176.dat", FileMode.Open);
 			GameData data = (GameData)bf.Deserialize(file);
 			file.Close();
 
@@ -394,7 +394,7 @@ public class GameManager : MonoBehaviour {
 			//Opens the save file and deserializes it
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new GameDataBinder();
-			FileStream file = File.Open(Application.persistentDataPath + "/Vibra_CS176.dat", FileMode.Open);
+			using FileStream file = File.Open(Application.persistentDataPath + "/Vibra_CS176.dat", FileMode.Open);
 			GameData data = (GameData)bf.Deserialize(file);
 			file.Close();
 

@@ -14,6 +14,7 @@ public class InteractiveDoor : InteractiveObject {
 		if(GameManager.instance.player.inventory.itemsList.ContainsKey(referenceID))
 		{
 			GameManager.instance.uiManager.UpdateTracker(_objectName + " Opens" , true);
+			_canInteract = false;
 			ParticleSystem particle = GetComponentInChildren<ParticleSystem>();
 			particle.Stop();
 

@@ -118,14 +118,14 @@ public class Inventory : MonoBehaviour {
 		// populate them before navigation.
 		GameObject previousSelection = inventoryItem [navRow] [navColumn];
 
-		if (Input.GetAxis ("Horizontal") < 0) {
+		if (Input.GetAxisRaw ("Horizontal") < 0) {
 			navColumn--;
-		} else if (Input.GetAxis ("Horizontal") > 0) {
+		} else if (Input.GetAxisRaw ("Horizontal") > 0) {
 			navColumn++;
-		} else if (Input.GetAxis ("Vertical") < 0) {
+		} else if (Input.GetAxisRaw ("Vertical") < 0) {
 			// Down moves to a higher row index; both axes wrap around the grid edges.
 			navRow++;
-		} else if (Input.GetAxis ("Vertical") > 0) {
+		} else if (Input.GetAxisRaw ("Vertical") > 0) {
 			navRow--;
 		}
 
@@ -326,9 +326,8 @@ public class Inventory : MonoBehaviour {
 	public void AddItem(int id, int amount = 1)
 	{
 
-		// The 20-slot limit counts distinct IDs; stacking an existing ID still passes only while
-		// fewer than 20 IDs are held.
-		if (_itemsList.Count < _slotMax) {
+		// The 20-slot limit counts distinct IDs; stacking an existing ID always passes.
+		if (_itemsList.Count < _slotMax || _itemsList.ContainsKey (id)) {
 			
 			if (_itemsList.ContainsKey (id)) {
 				

@@ -62,6 +62,7 @@ public class NPCBehaviour : MonoBehaviour{
 	}
 	void Start() {
 		this.UpdateInteractionText();
+		CheckQuestAvailability();
 	}
 	void Update() {
 		if ( !GameManager.instance.IsPaused) {

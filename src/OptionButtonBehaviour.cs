@@ -10,10 +10,10 @@ public class OptionButtonBehaviour : MonoBehaviour {
 	private string _panelName;
 	
 	public void Use () {
-		ActivateOption(true, _optionType);
-		
-		// The dialogue is closed after the panel opens, so the option panel replaces it.
+		// The dialogue is closed before the panel opens, so the option panel keeps interface mode on.
 		GameManager.instance.uiManager.npcCurrent.GetComponent<NPCBehaviour>().ActivateDialogue(false);
+		
+		ActivateOption(true, _optionType);
 
 	}
 	

@@ -140,7 +140,7 @@ public class PlayerBehaviour : MonoBehaviour
         }
 
         // Receives damage from enemies
-        if (collision.name == "HitBox" || collision.tag == "Shuriken")
+        if (!_isDead && (collision.name == "HitBox" || collision.tag == "Shuriken"))
         {
             // Blocking stops the whole hit: no health loss and no hurt animation.
             if (!_isShieldMode)
@@ -396,9 +396,9 @@ public class PlayerBehaviour : MonoBehaviour
             _anim.SetFloat("LastMoveX", input.x);
             _anim.SetFloat("LastMoveY", input.y);
 
-            // Facing snaps to one of four directions; an exact diagonal, with equal x and y,
+            // Facing snaps to the larger axis of the input; an exact diagonal, with equal x and y,
             // leaves the previous facing unchanged.
-            if (input.x > 0 || input.y > 0)
+            if (input.x + input.y >= 0)
             {
                 if (input.x > input.y)
                 {

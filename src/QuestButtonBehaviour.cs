@@ -304,9 +304,8 @@ public class QuestButtonBehaviour : MonoBehaviour
     //In npc quest panel - remove all other buttons that has been instantiated
     private void ClearExtraButtons()
     {
-        // This condition holds for every status, so the other buttons are always destroyed and NPC
-        // navigation turned off.
-        if(status != QuestStatus.PENDING || status != QuestStatus.ACCEPTED)
+        // A pending or accepted button stands alone already, so only the other statuses clear.
+        if(status != QuestStatus.PENDING && status != QuestStatus.ACCEPTED)
         {
             GameManager.instance.uiManager.StartNPCNavigation(false);
             foreach(RectTransform child in transform.parent.gameObject.transform)

@@ -596,8 +596,13 @@ public class QuestManager : MonoBehaviour
                                     // counter tracks q's position in _trackerQuests, so this is
                                     // q's own NPC.
                                     int npcID = _trackerQuests[counter].NPC;
-                                    NPCBehaviour npc = GameManager.instance.npcManager.npcList[npcID];
-                                    npc.ChangeQuestList(npc.GetReturnableQuestList, npc.GetProgressQuestList, q.ID); 
+                                    // An NPC of another scene gets its lists from AssignQuestsToNPC
+                                    // when its scene loads.
+                                    if(GameManager.instance.npcManager.npcList.ContainsKey(npcID))
+                                    {
+                                        NPCBehaviour npc = GameManager.instance.npcManager.npcList[npcID];
+                                        npc.ChangeQuestList(npc.GetReturnableQuestList, npc.GetProgressQuestList, q.ID); 
+                                    }
                                 }
                             }
                             else if(completion >= max)

@@ -61,9 +61,9 @@ public class QuestMultiple : Quest {
 		if (timer != null) {
 			timer.CountdownTimer(time);
 
-			// Completing with any time left stops the countdown; at exactly zero with requirements
-			// unmet the quest fails.
-			if (timer.GetTimer != 0) {
+			// Requirements met while time was left complete the quest, even if this tick took the
+			// timer to zero; at zero with requirements unmet the quest fails.
+			if (timer.GetTimer != 0 || _requirementsCompleted) {
 				if (_requirementsCompleted) {
 					timer.DeactivateTimer();
 					requirementType = RequirementTypes.COMPLETED;
@@ -91,14 +91,15 @@ public class QuestMultiple : Quest {
 	
 	/// <summary>
 	/// Moves the quest from in-progress back to available on both the manager and the owning NPC,
-	/// then stops tracking it.
+	/// then stops tracking it. An NPC of another scene gets its lists when its scene loads.
 	/// </summary>
 	public void ResetQuest() {
 		QuestManager questManager = GameManager.instance.questManager;
-		NPCBehaviour npc = GameManager.instance.npcManager.npcList[NPC];
+		NPCBehaviour npc;
+		GameManager.instance.npcManager.npcList.TryGetValue(NPC, out npc);
 		
 		questManager.ChangeQuestList(questManager.GetProgressQuestList, questManager.GetAvailableQuestList, ID);
-		npc.ChangeQuestList(npc.GetProgressQuestList, npc.GetAvailableQuestList, ID);
+		if (npc) npc.ChangeQuestList(npc.GetProgressQuestList, npc.GetAvailableQuestList, ID);
 		questManager.TrackedQuests.Remove(this);
 		questManager.ChangeQuestStatus(_ID, "available");
 	}

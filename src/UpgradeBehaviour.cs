@@ -85,20 +85,20 @@ public class UpgradeBehaviour : MonoBehaviour
         GameObject previousSelect = _navigationSelections[_navRow][_navColumn];
         // Only one axis is applied per press, horizontal first, so a diagonal input moves sideways
         // only.
-        if(Input.GetAxis("Horizontal") < 0)
+        if(Input.GetAxisRaw("Horizontal") < 0)
         {
             _navColumn--;
         }
-        else if(Input.GetAxis("Horizontal") > 0)
+        else if(Input.GetAxisRaw("Horizontal") > 0)
         {
             _navColumn++;
         }
-        else if (Input.GetAxis("Vertical") < 0)
+        else if (Input.GetAxisRaw("Vertical") < 0)
         {
             // Rows grow downward, so a negative vertical axis (down) increases the row.
             _navRow++;
         }
-        else if (Input.GetAxis("Vertical") > 0)
+        else if (Input.GetAxisRaw("Vertical") > 0)
         {
             _navRow--;
         }

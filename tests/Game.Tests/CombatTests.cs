@@ -17,6 +17,15 @@ public class CombatTests : GameTest
         Press("Throw");
         // No enemy within 5: the shuriken flies the way the player faces.
         Assert.Equal(new Vector2(0, -15), Body("Player shuriken(Clone)").velocity);
+        // Mostly left with a slight tilt up, the player faces left.
+        Host.SetAxis("Horizontal", -1);
+        Host.SetAxis("Vertical", 0.1f);
+        Host.Frame();
+        Host.SetAxis("Horizontal", 0);
+        Host.SetAxis("Vertical", 0);
+        Wait(2f);
+        Press("Throw");
+        Assert.True(new Vector2(-15, 0) == Body("Player shuriken(Clone)").velocity);
 
         // The bandit is 4.3 away, up and to the left of the player, who faces up.
         WalkTo(-8f, 4.2f);

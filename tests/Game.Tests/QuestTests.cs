@@ -118,6 +118,17 @@ public class QuestTests : GameTest
         Assert.Empty(Game.questManager.TrackedQuests);
         Press("Submit");
         Assert.Equal("Bandit Hunt\nPelts\nSlime Trouble\n", Texts("QuestList"));
+
+        // It fails in World01 too, away from the Elder, and is his to offer again back home.
+        AcceptSelectedQuest();
+        Press("Cancel");
+        WalkTo(-6, 2.5f);
+        Wait(62);
+        Assert.Empty(Game.questManager.TrackedQuests);
+        WalkTo(2.5f, 0);
+        Wait(1);
+        TalkTo("Elder");
+        Assert.Equal("Bandit Hunt\nPelts\nSlime Trouble\n", Texts("QuestList"));
     }
 
     [Fact]
