@@ -37,7 +37,7 @@ public class BulletPillarSpawner : BulletBehaviour {
     void CreateSpawnEffect()
     {
         // Instantiate prefab
-        GameObject newParticle = Instantiate(deathParticle, _endTarget, Quaternion.identity) as GameObject;
+        GameObject newParticle = Instantiate(deathParticle, _endTarget, Quaternion.identity);
 
         // Add components
         newParticle.AddComponent<DestroyBehaviour>();

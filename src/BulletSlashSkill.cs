@@ -65,7 +65,7 @@ public class BulletSlashSkill : BulletBehaviour {
         Vector3 newPosition = new Vector3(damagePosition.x, damagePosition.y, -1.0f);
 
         // Instantiate hit effect
-        GameObject hitFeedback = (GameObject)Instantiate(Resources.Load<GameObject>("FeedbackParticles/Particle_Slash_EnemyHit"), newPosition, Quaternion.identity);
+        GameObject hitFeedback = Instantiate(Resources.Load<GameObject>("FeedbackParticles/Particle_Slash_EnemyHit"), newPosition, Quaternion.identity);
         // The hit effect removes itself after half a second.
         hitFeedback.AddComponent<DestroyBehaviour>().SetDestroyProperties(DestroyBehaviour.DestroyTypes.PARTICLEFADE, 0.5f, 0.0f);
 

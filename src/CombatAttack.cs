@@ -193,7 +193,7 @@ public class CombatAttack
                   ("FeedbackParticles/Particle_Rasen2");
 
                 projectileObj = 
-                  (GameObject)UnityEngine.Object.Instantiate(
+                  UnityEngine.Object.Instantiate(
                   Resources.Load<GameObject>("Items/Player shuriken"), spawnPos, player.transform.rotation);
 
                 // The rigidbody is removed so the parented projectile follows the player instead
@@ -224,7 +224,7 @@ public class CombatAttack
                   ("FeedbackParticles/Particle_Slash");
 
                 projectileObj =
-                  (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>
+                  UnityEngine.Object.Instantiate(Resources.Load<GameObject>
                   ("FeedbackParticles/Particle_SlashProjectile"), spawnPos, player.LastRotation);
 
                 projectileObj.GetComponent<BulletBehaviour>().SetDamage(damage);

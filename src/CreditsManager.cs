@@ -255,7 +255,7 @@ public class CreditsManager : MonoBehaviour {
     void CreateHeader()
     {
         // Every credit item spawns at the reference start position and scrolls independently.
-        GameObject newText = Instantiate(_creditsText, referenceStart.anchoredPosition, Quaternion.identity) as GameObject;
+        GameObject newText = Instantiate(_creditsText, referenceStart.anchoredPosition, Quaternion.identity);
         newText.transform.SetParent(_canvas.transform, false);
         newText.GetComponent<CreditsBehaviour>().SetDestroyPosition(creditFadeOutPosition);
 
@@ -281,7 +281,7 @@ public class CreditsManager : MonoBehaviour {
         }
         else
         {
-            GameObject newText = Instantiate(_creditsText, referenceStart.anchoredPosition, Quaternion.identity) as GameObject;
+            GameObject newText = Instantiate(_creditsText, referenceStart.anchoredPosition, Quaternion.identity);
             newText.transform.SetParent(_canvas.transform, false);
             newText.GetComponent<CreditsBehaviour>().SetDestroyPosition(creditFadeOutPosition);
 
@@ -302,7 +302,7 @@ public class CreditsManager : MonoBehaviour {
         // This is for mirerel copyright
         if(creditType == CreditTypes.MIRERELCOPYRIGHT)
         {
-            GameObject newText = Instantiate(_creditsText, referenceStart.anchoredPosition, Quaternion.identity) as GameObject;
+            GameObject newText = Instantiate(_creditsText, referenceStart.anchoredPosition, Quaternion.identity);
             newText.transform.SetParent(_canvas.transform, false);
             newText.GetComponent<CreditsBehaviour>().SetDestroyPosition(creditFadeOutPosition);
 
@@ -334,7 +334,7 @@ public class CreditsManager : MonoBehaviour {
             // count.
             if (_textCounter < credits[_sectionCounter].subHeaders[_subSectionCounter].sectionCreditText.Count)
             {
-                GameObject newText = Instantiate(_creditsText, referenceStart.anchoredPosition, Quaternion.identity) as GameObject;
+                GameObject newText = Instantiate(_creditsText, referenceStart.anchoredPosition, Quaternion.identity);
                 newText.transform.SetParent(_canvas.transform, false);
                 newText.GetComponent<CreditsBehaviour>().SetDestroyPosition(creditFadeOutPosition);
 
@@ -408,7 +408,7 @@ public class CreditsManager : MonoBehaviour {
     /// <returns></returns>
     GameObject CreateLogoPrefab(Sprite logo, float scrollSpeed)
     {
-        GameObject newLogo = Instantiate(_creditsLogo, referenceStart.anchoredPosition, Quaternion.identity) as GameObject;
+        GameObject newLogo = Instantiate(_creditsLogo, referenceStart.anchoredPosition, Quaternion.identity);
         newLogo.transform.SetParent(_canvas.transform, false);
         newLogo.GetComponent<CreditsBehaviour>().SetDestroyPosition(creditFadeOutPosition);
 

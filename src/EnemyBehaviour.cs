@@ -111,7 +111,7 @@ public class EnemyBehaviour : MonoBehaviour {
 				float posX = Random.Range(transform.position.x - spawnRadius, transform.position.x + spawnRadius);
 				/* Note: should be using .z if we were in a 3D-environment */
 				float posY = Random.Range(transform.position.y - spawnRadius, transform.position.y + spawnRadius);
-				GameObject dropInstance = Instantiate (loot[i].itemDrop, new Vector2 (posX, posY), Quaternion.identity) as GameObject;
+				GameObject dropInstance = Instantiate (loot[i].itemDrop, new Vector2 (posX, posY), Quaternion.identity);
 
 				// Every itemDrop prefab needs an Item component.
 				dropInstance.GetComponent<Item> ().SetDropAsLoot ();
@@ -212,7 +212,7 @@ public class EnemyBehaviour : MonoBehaviour {
 		Vector3 enemyPosition = new Vector3 (transform.position.x, transform.position.y, -1f);
 
 		/* Instantiate the particle right after the hit is taken */
-		GameObject particleObject = Instantiate (particle, enemyPosition, Quaternion.identity) as GameObject;
+		GameObject particleObject = Instantiate (particle, enemyPosition, Quaternion.identity);
 	
 		return particleObject;
 	}

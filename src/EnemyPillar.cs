@@ -72,7 +72,7 @@ public class EnemyPillar : EnemyBehaviour {
 	}
 
 	void CreatePillarSpawners(Vector3 endPoint) {
-		GameObject pillarProjectile = Instantiate(pillarSpawnerProjectile, transform.position, Quaternion.identity) as GameObject;
+		GameObject pillarProjectile = Instantiate(pillarSpawnerProjectile, transform.position, Quaternion.identity);
 
 		if (pillarProjectile.GetComponent<BulletPillarSpawner> ()) {
 			pillarProjectile.GetComponent<BulletPillarSpawner> ().SetTargetLocation (endPoint);

@@ -143,7 +143,7 @@ public class EnemyRange : EnemyBehaviour {
 		GetComponent<Rigidbody2D>().isKinematic = true;
 
 		/* Instantiate the projectile */
-		GameObject bullet = (GameObject)Instantiate (Resources.Load<GameObject>("Items/Enemy shuriken"), transform.position + transform.forward * 2f, transform.rotation);
+		GameObject bullet = Instantiate (Resources.Load<GameObject>("Items/Enemy shuriken"), transform.position + transform.forward * 2f, transform.rotation);
 
 		/* Logic for Fire Projectile */
 		if (bullet) {

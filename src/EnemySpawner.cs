@@ -71,7 +71,7 @@ public class EnemySpawner : MonoBehaviour {
 		/* Altering using the prefabs */
 		if (enemySpawn) {
 			// A set prefab takes precedence over type.
-			_enemy = Instantiate (enemySpawn, transform.position, Quaternion.identity) as GameObject;
+			_enemy = Instantiate (enemySpawn, transform.position, Quaternion.identity);
 			// Parenting ties the enemy's lifetime to the spawner's.
 			_enemy.transform.parent = transform;
 

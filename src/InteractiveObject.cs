@@ -91,7 +91,7 @@ public class InteractiveObject : MonoBehaviour {
 	
 		// Particle sits a quarter unit below the object and is parented so it moves and is
 		// destroyed with it.
-		ParticleSystem particle = Instantiate (interactableFeedback, transform.position + (Vector3.down *0.25f), transform.rotation) as ParticleSystem;
+		ParticleSystem particle = Instantiate (interactableFeedback, transform.position + (Vector3.down *0.25f), transform.rotation);
 		particle.gameObject.transform.parent = transform;
 
 	}

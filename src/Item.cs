@@ -71,7 +71,7 @@ public class Item : MonoBehaviour {
 	public void PickItem() {
 		GameObject particle = Resources.Load<GameObject>("FeedbackParticles/Particle_itemPickup");
 		// Z of -1 puts the particle in front of the item sprite.
-		GameObject newParticle = Instantiate(particle, new Vector3(transform.position.x, transform.position.y, -1 ),Quaternion.identity) as GameObject;
+		GameObject newParticle = Instantiate(particle, new Vector3(transform.position.x, transform.position.y, -1 ),Quaternion.identity);
 		newParticle.GetComponent<ParticleSystem>().startColor = GameManager.instance.itemManager.GetRarityColor(this.rarityType);
 		
 		newParticle.GetComponent<DestroyBehaviour>().SetDestroyProperties(DestroyBehaviour.DestroyTypes.PARTICLEFADE, 1f, 0f);
@@ -98,7 +98,7 @@ public class Item : MonoBehaviour {
 		_position = transform.position;
 		
 		GameObject particle = Resources.Load<GameObject>("FeedbackParticles/Particle_ItemDrop");
-		GameObject newParticle = Instantiate(particle, new Vector3(transform.position.x, transform.position.y, -1 ),Quaternion.identity) as GameObject;
+		GameObject newParticle = Instantiate(particle, new Vector3(transform.position.x, transform.position.y, -1 ),Quaternion.identity);
 		newParticle.GetComponent<ParticleSystem>().startColor = GameManager.instance.itemManager.GetRarityColor(this.rarityType);
 		
 		// Every child particle system of the drop effect gets the rarity colour too, not just the
@@ -115,7 +115,7 @@ public class Item : MonoBehaviour {
 	public void ShowUseFeedback() {
 		// Needs useEffect set in the inspector; the effect is placed on the player, not on the
 		// item.
-		ParticleSystem newParticle = Instantiate(useEffect, GameManager.instance.player.transform.position, Quaternion.identity) as ParticleSystem;
+		ParticleSystem newParticle = Instantiate(useEffect, GameManager.instance.player.transform.position, Quaternion.identity);
 		// Assign the particle to the player layer
 		newParticle.gameObject.transform.SetParent(GameManager.instance.player.transform);
 		// Add a destroy component

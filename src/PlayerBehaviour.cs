@@ -155,7 +155,7 @@ public class PlayerBehaviour : MonoBehaviour
                 GameManager.instance.uiManager.UIConsole("Attack Blocked!", Color.white, FontStyle.Bold);
                 GameObject blockFeedback = Resources.Load<GameObject>("FeedbackParticles/Particle_PlayerShield");
                 GameObject dummy = Instantiate(blockFeedback,
-                      new Vector3(transform.position.x, transform.position.y, -1.0f), Quaternion.identity) as GameObject;
+                      new Vector3(transform.position.x, transform.position.y, -1.0f), Quaternion.identity);
 
                 GameManager.instance.audioManager.PlaySound("Block");
                 dummy.GetComponent<DestroyBehaviour>().
@@ -324,7 +324,7 @@ public class PlayerBehaviour : MonoBehaviour
         _curAttTimer = attackTimer;
         // The shuriken is spawned along transform.forward, which in this 2D view is the z axis, so
         // it appears at the player's x and y.
-        GameObject bullet = (GameObject)Instantiate(
+        GameObject bullet = Instantiate(
           Resources.Load<GameObject>("Items/Player shuriken"),
           transform.position + transform.forward * 2.0f, transform.rotation);
 
@@ -477,7 +477,7 @@ public class PlayerBehaviour : MonoBehaviour
 
         // With 2 warning hearts and 10 max, the reference is 20%, so the percentage rule is used;
         // with 8 max it is 25% and the fixed 2-heart rule applies.
-        float reference = (float)_numHealthWarning / (float)_maxHealth * 100.0f;
+        float reference = (float)_numHealthWarning / _maxHealth * 100.0f;
 
         if (reference > _percentageHealthWarning)
         {
@@ -505,7 +505,7 @@ public class PlayerBehaviour : MonoBehaviour
             // Check low health
             if (isFixedVal)
             {
-                float hCheck = ((float)_currentHealth / (float)_maxHealth) * 100.0f;
+                float hCheck = ((float)_currentHealth / _maxHealth) * 100.0f;
                 if (hCheck <= _percentageHealthWarning)
                 {
                     GameManager.instance.uiManager.ShowLowHealthFeedback(true);
@@ -526,7 +526,7 @@ public class PlayerBehaviour : MonoBehaviour
             if (isFixedVal)
             {
                 // Check back above the low health limit
-                float hCheck = ((float)_currentHealth / (float)_maxHealth) * 100.0f;
+                float hCheck = ((float)_currentHealth / _maxHealth) * 100.0f;
 
                 if (hCheck > _percentageHealthWarning)
                 {
@@ -586,7 +586,7 @@ public class PlayerBehaviour : MonoBehaviour
         }
 
         GameObject dummy = Instantiate(hitFeedback,
-          new Vector3(transform.position.x, transform.position.y, -1.0f), Quaternion.identity) as GameObject;
+          new Vector3(transform.position.x, transform.position.y, -1.0f), Quaternion.identity);
 
         dummy.GetComponent<DestroyBehaviour>().
           SetDestroyProperties(DestroyBehaviour.DestroyTypes.PARTICLEFADE, 1.0f, 0.0f);

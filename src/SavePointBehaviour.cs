@@ -72,7 +72,7 @@ public class SavePointBehaviour : MonoBehaviour {
 	
 	private void StartSave() {
 		GameObject feedbackPanel = Resources.Load("General UserInterface/SaveFeedback_Panel") as GameObject;
-		GameObject panelPrefab = Instantiate(feedbackPanel) as GameObject;
+		GameObject panelPrefab = Instantiate(feedbackPanel);
 		panelPrefab.transform.SetParent(GameManager.instance.uiManager.GetCanvas.transform, false);
 		_saveFeedback = panelPrefab;
 		

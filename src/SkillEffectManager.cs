@@ -14,7 +14,7 @@ public class SkillEffectManager : MonoBehaviour {
 	/// effects, SINGLE does nothing.
 	/// </summary>
 	public void CastSkill(int damage, GameObject particleEnemyHit, Vector3 castPosition, float fadeDuration, float fadeDelay, SkillTypes type = SkillTypes.SINGLE, float range = 1, int maxCount = 1, bool castAtPosition = true, GameObject particleCast = null, bool parentToPlayer = false) {
-		Collider2D[] colliders = Physics2D.OverlapCircleAll((Vector2)castPosition, range);
+		Collider2D[] colliders = Physics2D.OverlapCircleAll(castPosition, range);
 		List<GameObject> enemies = new List<GameObject>();
 		
 		// Check the list for enemies
@@ -39,9 +39,9 @@ public class SkillEffectManager : MonoBehaviour {
 					
 					// Without a cast particle the hit particle is also shown at the cast point.
 					if (!particleCast) {
-						particle = Instantiate(particleEnemyHit, castPosition, Quaternion.identity) as GameObject;
+						particle = Instantiate(particleEnemyHit, castPosition, Quaternion.identity);
 					} else {
-						particle = Instantiate(particleCast, castPosition, Quaternion.identity) as GameObject;
+						particle = Instantiate(particleCast, castPosition, Quaternion.identity);
 						
 						if (parentToPlayer) {
 							particle.transform.parent = GameManager.instance.player.transform;
@@ -53,7 +53,7 @@ public class SkillEffectManager : MonoBehaviour {
 				}
 				
 				for (int i = 0; i < maxCount; i++) {
-					GameObject particle = Instantiate(particleEnemyHit, enemies[i].transform.position, Quaternion.identity) as GameObject;
+					GameObject particle = Instantiate(particleEnemyHit, enemies[i].transform.position, Quaternion.identity);
 					particle.AddComponent<DestroyBehaviour>();
 					particle.AddComponent<DestroyBehaviour>();
 					particle.GetComponent<DestroyBehaviour>().SetDestroyProperties(DestroyBehaviour.DestroyTypes.PARTICLEFADE, fadeDuration, fadeDelay);

@@ -60,7 +60,7 @@ public class TilemapCreator : MonoBehaviour {
 				float xPos = (c * _spriteSize) - halfCols;
 				float yPos = (r * _spriteSize) - halfRows;
 				
-				GameObject tile = Instantiate(tilePrefab, new Vector3(xPos, yPos, 0), Quaternion.identity) as GameObject;
+				GameObject tile = Instantiate(tilePrefab, new Vector3(xPos, yPos, 0), Quaternion.identity);
 				tile.transform.parent = parent.transform;
 			}
 		}

@@ -226,7 +226,7 @@ public class UpgradeBehaviour : MonoBehaviour
 
            
             GameObject particle = Resources.Load<GameObject>("FeedbackParticles/Particle_UpgradeComplete");
-            GameObject upgradeParticleInstance = Instantiate(particle, GameManager.instance.player.gameObject.transform.position, Quaternion.identity) as GameObject;
+            GameObject upgradeParticleInstance = Instantiate(particle, GameManager.instance.player.gameObject.transform.position, Quaternion.identity);
             GameManager.instance.audioManager.PlaySound("WeaponUpgrade"); 
             // The spawned particle is handed to DestroyBehaviour to fade out over 3 seconds.
             upgradeParticleInstance.GetComponent<DestroyBehaviour>().SetDestroyProperties(DestroyBehaviour.DestroyTypes.PARTICLEFADE, 3f);
