@@ -147,9 +147,7 @@ public class BulletBehaviour : MonoBehaviour {
 
     void DamageEnemies(float range)
     {
-        Collider2D[] collisions;
-
-        collisions = Physics2D.OverlapCircleAll(transform.position, range);
+        Collider2D[] collisions = Physics2D.OverlapCircleAll(transform.position, range);
 
         for (int i = 0; i < collisions.Length; i++)
         {

@@ -374,8 +374,7 @@ public class CreditsManager : MonoBehaviour {
         {
             // The final logo scrolls at a fixed 75 instead of creditScrollSpeed; its position ends
             // the credits.
-            GameObject lastLogo = CreateLogoPrefab(finalLogo,75.0f);
-            _endLogo = lastLogo;
+            _endLogo = CreateLogoPrefab(finalLogo,75.0f);
             _spawningCredits = false;
             creditType = CreditTypes.NONE;
         }

@@ -212,9 +212,7 @@ public class EnemyBehaviour : MonoBehaviour {
 		Vector3 enemyPosition = new Vector3 (transform.position.x, transform.position.y, -1f);
 
 		/* Instantiate the particle right after the hit is taken */
-		GameObject particleObject = Instantiate (particle, enemyPosition, Quaternion.identity);
-	
-		return particleObject;
+		return Instantiate (particle, enemyPosition, Quaternion.identity);
 	}
 
 	protected virtual void SpawnDeathParticle() {
@@ -241,6 +239,6 @@ public class EnemyBehaviour : MonoBehaviour {
 
 	public float GetRemainingHealth{
 		// Fraction of max health. For example, 25 of 100 gives 0.25.
-		get{ float result = _currentHealth/maxHealth; return result;}
+		get{ return _currentHealth/maxHealth; }
 	}
 }

@@ -63,10 +63,9 @@ public class Inventory : MonoBehaviour {
 	public void LoadInventoryData(GameData data)
 	{
 
-		Dictionary<int, int> itemSaveList = data.itemsList;
 		// Keeps a reference to the save dictionary; items enter the inventory only when
 		// LoadInventory runs in Start.
-		_trackedItems = itemSaveList;
+		_trackedItems = data.itemsList;
 
 	}
 

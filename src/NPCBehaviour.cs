@@ -183,9 +183,9 @@ public class NPCBehaviour : MonoBehaviour{
 		_questMark.transform.position = gameObject.transform.position + new Vector3( 0, GetComponent<SpriteRenderer>().sprite.bounds.size.y, 0 );
 	}
 	private void CheckQuestAvailability() {
-		_hasQuestAvailable 		= (_availableQuests.Count > 0) 	? true : false;
-		_hasQuestCompleted 		= (_returnableQuests.Count > 0) ? true : false;
-		_hasQuestInProgress	 	= (_progressQuests.Count > 0) 	? true : false;
+		_hasQuestAvailable 		= _availableQuests.Count > 0;
+		_hasQuestCompleted 		= _returnableQuests.Count > 0;
+		_hasQuestInProgress	 	= _progressQuests.Count > 0;
 		
 		UpdateQuestFeedbacks();
 	}

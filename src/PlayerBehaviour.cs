@@ -230,7 +230,7 @@ public class PlayerBehaviour : MonoBehaviour
                     RecaluclateDamage();
                 }
 
-                _isShieldMode = (Input.GetButton("Block")) ? true : false;
+                _isShieldMode = Input.GetButton("Block");
                 _anim.SetBool("Block", _isShieldMode);
                 #endregion
             }
@@ -383,8 +383,7 @@ public class PlayerBehaviour : MonoBehaviour
     /// </summary>
     private void Movement()
     {
-        Vector3 input;
-        input = new Vector3();
+        Vector3 input = new Vector3();
         input.x = Input.GetAxis("Horizontal");
         input.y = Input.GetAxis("Vertical");
         input.Normalize();
@@ -673,8 +672,7 @@ public class PlayerBehaviour : MonoBehaviour
                 // minDamage and maxDamage are percentages of the base: 200% of a base of 4 gives
                 // 8; the int Random.Range excludes maxDamage, and the cast truncates.
                 float percent = (0.01f * Random.Range(attacks[i].minDamage, attacks[i].maxDamage));
-                float result = (percent * _currentDmg);
-                _currentDmg = (int)result;
+                _currentDmg = (int)(percent * _currentDmg);
                 // Skill damage also resets every combo and clears _currentAttack, so the next
                 // normal attack uses only base damage.
                 ResetAllCombo();

@@ -24,8 +24,7 @@ public class QuestTimer : Quest {
 	
 	public void CountdownTimer(float time) {
 		if (_timerActivated) {
-			int multiplier = 1;
-			_currentTime -= time * multiplier;
+			_currentTime -= time;
 			
 			string currentTime = ConvertTime(_currentTime);
 			GameManager.instance.uiManager.UpdateTracker(currentTime, false, GetTracker());

@@ -72,9 +72,8 @@ public class SavePointBehaviour : MonoBehaviour {
 	
 	private void StartSave() {
 		GameObject feedbackPanel = Resources.Load("General UserInterface/SaveFeedback_Panel") as GameObject;
-		GameObject panelPrefab = Instantiate(feedbackPanel);
-		panelPrefab.transform.SetParent(GameManager.instance.uiManager.GetCanvas.transform, false);
-		_saveFeedback = panelPrefab;
+		_saveFeedback = Instantiate(feedbackPanel);
+		_saveFeedback.transform.SetParent(GameManager.instance.uiManager.GetCanvas.transform, false);
 		
 		// Pause the game
 		Time.timeScale = 0;

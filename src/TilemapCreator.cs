@@ -75,10 +75,7 @@ public class TilemapCreator : MonoBehaviour {
 	}
 	
 	private int RandomizeListIndex<T>(List<T> theList) {
-		int randomIndex;
 		// The int overload excludes the upper bound, so any valid index can be returned.
-		randomIndex = Random.Range(0, theList.Count);
-
-		return randomIndex;
+		return Random.Range(0, theList.Count);
 	}
 }

@@ -458,8 +458,7 @@ public class UIManager : MonoBehaviour
     {
         // An unknown or unregistered marker name throws KeyNotFoundException.
         int index = questMarks[markerName];
-        Sprite selectMarker = questMarksSprites[index];
-        return selectMarker;
+        return questMarksSprites[index];
     }
 
     /// <summary>

@@ -118,17 +118,16 @@ public class UpgradeBehaviour : MonoBehaviour
         // this same call.
         if(_navColumn < 0)
         {
-            _navColumn = _navigationSelections[_navRow].Length - 1;;
+            _navColumn = _navigationSelections[_navRow].Length - 1;
         }
         else if(_navColumn > _navigationSelections[_navRow].Length-1)
         {
             _navColumn = 0;
         }
 
-        GameObject currentSelection = _navigationSelections[_navRow][_navColumn];
-        _currentSelection = currentSelection;
+        _currentSelection = _navigationSelections[_navRow][_navColumn];
 
-        GameManager.instance.uiManager.NavigateInterface(previousSelect, currentSelection, false );
+        GameManager.instance.uiManager.NavigateInterface(previousSelect, _currentSelection, false );
         GameManager.instance.audioManager.PlaySound("MenuNavigate");
 
 
@@ -146,10 +145,9 @@ public class UpgradeBehaviour : MonoBehaviour
     private void Use(GameObject obj)
     {
         GameManager.instance.audioManager.PlaySound("ButtonSelect");
-        string objName = obj.name;
         // Dispatch is by GameObject name, so renaming the scene objects "UpgradeBacking", "Sword"
         // or "Shuriken" silently disables that action.
-        switch (objName)
+        switch (obj.name)
         {
             case "UpgradeBacking":
                 // Reflects the most recent CheckRequirements; it is refreshed whenever the type is
