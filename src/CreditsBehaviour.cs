@@ -23,13 +23,13 @@ public class CreditsBehaviour : MonoBehaviour
 	private void Scroll ()
 	{
 		RectTransform rt = GetComponent<RectTransform> ();
-		float Yposition = rt.anchoredPosition.y;
+		float yPosition = rt.anchoredPosition.y;
 
 		// In FixedUpdate deltaTime is the fixed step, so speed 1 at 0.02 s moves 0.02 units per
 		// step.
-		Yposition += _scrollSpeed * Time.deltaTime;
+		yPosition += _scrollSpeed * Time.deltaTime;
 
-		rt.anchoredPosition = new Vector2 (rt.anchoredPosition.x, Yposition);
+		rt.anchoredPosition = new Vector2 (rt.anchoredPosition.x, yPosition);
 
 		//Check current position of credit item
 		Vector2 creditPos = GetComponent<RectTransform> ().anchoredPosition;

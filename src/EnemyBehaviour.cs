@@ -92,9 +92,9 @@ public class EnemyBehaviour : MonoBehaviour {
 	/// Returns a unit vector from the enemy to the player. It is zero when both share a position.
 	/// </summary>
 	Vector2 GetDirection() {
-		Vector2 vector2 = GameManager.instance.player.transform.position - transform.position;
-		vector2.Normalize ();
-		return vector2;
+		Vector2 direction = GameManager.instance.player.transform.position - transform.position;
+		direction.Normalize ();
+		return direction;
 	}
 
 	/* Spawn loot(s) consecutively after a certain period of time */

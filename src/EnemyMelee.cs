@@ -212,9 +212,9 @@ void ChangeState() {
 
 			// Generate a random direction based on a radian angle
 			// Use Sin and Cos to derive a 2D vector of the radian angle based on a unit circle
-			float rdm = Random.Range (0f, 360f) * Mathf.PI/180;
+			float angle = Random.Range (0f, 360f) * Mathf.PI/180;
 			// Degrees are converted to radians to get a unit vector. For example, 90 gives (0, 1).
-			_direction = new Vector2 (Mathf.Cos(rdm), Mathf.Sin(rdm));
+			_direction = new Vector2 (Mathf.Cos(angle), Mathf.Sin(angle));
 
 			// Initialize move timer to a random value between a range to enhance randomization and unpredictability
 			_moveTimer = Random.Range (minMove, maxMove);

@@ -70,8 +70,8 @@ public class GameManager : MonoBehaviour {
 		// 1920x1080 screen gives 5 * 1.777 = 8.89 units.
 		float widthPix = Screen.width;
 		float heightPix = Screen.height;
-		float f = widthPix/heightPix;
-		widthOrtho = Camera.main.orthographicSize * f;
+		float aspectRatio = widthPix/heightPix;
+		widthOrtho = Camera.main.orthographicSize * aspectRatio;
 
 	}
 
@@ -304,8 +304,8 @@ public class GameManager : MonoBehaviour {
 	void ReloadFromPreviousSave()
 	{
 		//Load from the save		
-		GameObject temp = Resources.Load ("ObjectPersistance/Managers") as GameObject;
-		GameManager newManager = temp.GetComponent<GameManager> ();
+		GameObject managersPrefab = Resources.Load ("ObjectPersistance/Managers") as GameObject;
+		GameManager newManager = managersPrefab.GetComponent<GameManager> ();
 		newManager.isChangingLevel = true;
 
 		if (File.Exists (Application.persistentDataPath + "/Vibra_CS176.dat")) 

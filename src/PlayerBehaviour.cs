@@ -154,11 +154,11 @@ public class PlayerBehaviour : MonoBehaviour
             {
                 GameManager.instance.uiManager.UIConsole("Attack Blocked!", Color.white, FontStyle.Bold);
                 GameObject blockFeedback = Resources.Load<GameObject>("FeedbackParticles/Particle_PlayerShield");
-                GameObject dummy = Instantiate(blockFeedback,
+                GameObject feedbackParticle = Instantiate(blockFeedback,
                       new Vector3(transform.position.x, transform.position.y, -1.0f), Quaternion.identity);
 
                 GameManager.instance.audioManager.PlaySound("Block");
-                dummy.GetComponent<DestroyBehaviour>().
+                feedbackParticle.GetComponent<DestroyBehaviour>().
                   SetDestroyProperties(DestroyBehaviour.DestroyTypes.PARTICLEFADE, 1.0f, 0.0f);
             }
         }
@@ -208,7 +208,7 @@ public class PlayerBehaviour : MonoBehaviour
 
                         GameManager.instance.audioManager.PlaySound("RangeAttack");
 
-                        RecaluclateDamage();
+                        RecalculateDamage();
 
                         // Throw the shuriken
                         Shoot();
@@ -227,7 +227,7 @@ public class PlayerBehaviour : MonoBehaviour
                     GameManager.instance.audioManager.PlaySound("MeleeAttack");
 
                     // Check dmg every hit
-                    RecaluclateDamage();
+                    RecalculateDamage();
                 }
 
                 _isShieldMode = Input.GetButton("Block");
@@ -239,7 +239,7 @@ public class PlayerBehaviour : MonoBehaviour
             // Attack 0 is Heaven Strike
             if (attacks[0].Check())
             {
-                // _currentAttack must be set before RecaluclateDamage, which uses it to apply the
+                // _currentAttack must be set before RecalculateDamage, which uses it to apply the
                 // skill's damage percentage.
                 _currentAttack = CombatAttack.AttackSkill.HEAVENSTRIKE.ToString();
 
@@ -251,7 +251,7 @@ public class PlayerBehaviour : MonoBehaviour
                 GameManager.instance.audioManager.PlaySound("HeavenStrikeStart");
                 GameManager.instance.audioManager.PlaySound("Lightning");
 
-                RecaluclateDamage();
+                RecalculateDamage();
 
                 // Deal damage
                 attacks[0].CastSkillEffect(_currentDmg);
@@ -267,7 +267,7 @@ public class PlayerBehaviour : MonoBehaviour
 
                 GameManager.instance.audioManager.PlaySound("RasenShuriken");
 
-                RecaluclateDamage();
+                RecalculateDamage();
 
                 // Deal damage
                 attacks[2].CastSkillEffect(_currentDmg);
@@ -286,7 +286,7 @@ public class PlayerBehaviour : MonoBehaviour
 
                 _anim.Play("PlayerSlash");
 
-                RecaluclateDamage();
+                RecalculateDamage();
 
                 // Deal damage
                 attacks[1].CastSkillEffect(_currentDmg);
@@ -584,10 +584,10 @@ public class PlayerBehaviour : MonoBehaviour
             StartCoroutine(GameManager.instance.TemporarySlowTime(0.5f, 0.2f, 1.0f, false));
         }
 
-        GameObject dummy = Instantiate(hitFeedback,
+        GameObject feedbackParticle = Instantiate(hitFeedback,
           new Vector3(transform.position.x, transform.position.y, -1.0f), Quaternion.identity);
 
-        dummy.GetComponent<DestroyBehaviour>().
+        feedbackParticle.GetComponent<DestroyBehaviour>().
           SetDestroyProperties(DestroyBehaviour.DestroyTypes.PARTICLEFADE, 1.0f, 0.0f);
     }
 
@@ -657,7 +657,7 @@ public class PlayerBehaviour : MonoBehaviour
     /// <summary>
     /// Calculates the current damage depending on the remaining attack boosts
     /// </summary>
-    private void RecaluclateDamage()
+    private void RecalculateDamage()
     {
         // Base damage comes from the weapon's melee range; for a skill it is then scaled by the
         // skill's percentage.

@@ -371,33 +371,33 @@ public class QuestManager : MonoBehaviour
                     int reqID = int.Parse(req.SelectSingleNode("ID").InnerText);
                     // TALK requirements always need one completion; the other types read their
                     // amount from the objective node.
-                    int reqTypeID = 1;
+                    int reqAmount = 1;
 
                     objective = prefix + " " + objective;
                     switch (req.Attributes["type"].Value)
                     {
                         case "TALK":
-                            newReq = new QuestTalk(reqID, reqTypeID);
-                            GameManager.instance.uiManager.AddTrackerRequirements(questID, objective, newReq, reqTypeID);
+                            newReq = new QuestTalk(reqID, reqAmount);
+                            GameManager.instance.uiManager.AddTrackerRequirements(questID, objective, newReq, reqAmount);
                         break;
 
                         case "KILL":
-                            reqTypeID = int.Parse(req.SelectSingleNode("objective").Attributes["amount"].Value);
-                            newReq = new QuestKill(reqID, reqTypeID);
-                            GameManager.instance.uiManager.AddTrackerRequirements(questID, objective, newReq, reqTypeID);
+                            reqAmount = int.Parse(req.SelectSingleNode("objective").Attributes["amount"].Value);
+                            newReq = new QuestKill(reqID, reqAmount);
+                            GameManager.instance.uiManager.AddTrackerRequirements(questID, objective, newReq, reqAmount);
                         break;
 
                         case "COLLECT":
-                            reqTypeID = int.Parse(req.SelectSingleNode("objective").Attributes["amount"].Value);
-                            newReq = new QuestCollect(reqID, reqTypeID);
+                            reqAmount = int.Parse(req.SelectSingleNode("objective").Attributes["amount"].Value);
+                            newReq = new QuestCollect(reqID, reqAmount);
                             reqs.Add(reqID);
-                            GameManager.instance.uiManager.AddTrackerRequirements(questID, objective, newReq, reqTypeID);
+                            GameManager.instance.uiManager.AddTrackerRequirements(questID, objective, newReq, reqAmount);
                         break;
 
                         case "TIME":
-                            reqTypeID = int.Parse(req.SelectSingleNode("objective").Attributes["amount"].Value);
-                            timeReq = new QuestTimer(reqTypeID);
-                            GameManager.instance.uiManager.AddTrackerRequirements(questID, objective, timeReq, reqTypeID);
+                            reqAmount = int.Parse(req.SelectSingleNode("objective").Attributes["amount"].Value);
+                            timeReq = new QuestTimer(reqAmount);
+                            GameManager.instance.uiManager.AddTrackerRequirements(questID, objective, timeReq, reqAmount);
                         break;
 
                         default: break;

@@ -32,8 +32,8 @@ public class QuestMultiple : Quest {
 	public int GetCompletionCount() {
 		int counter = 0;
 		
-		foreach (Quest _req in _requirements) {
-			if (_req.requirementType == RequirementTypes.COMPLETED) {
+		foreach (Quest req in _requirements) {
+			if (req.requirementType == RequirementTypes.COMPLETED) {
 				counter++;
 			}
 		}
@@ -84,8 +84,8 @@ public class QuestMultiple : Quest {
 		requirementType = RequirementTypes.FAILED;
 		removingQuest = true;
 		
-		foreach (Quest _req in _requirements) {
-			GameManager.instance.uiManager.UpdateTracker("X", false, _req.GetTracker());
+		foreach (Quest req in _requirements) {
+			GameManager.instance.uiManager.UpdateTracker("X", false, req.GetTracker());
 		}
 	}
 	

@@ -65,7 +65,7 @@ public class UIManager : MonoBehaviour
     public GameObject heartPrefab;
     public GameObject emptyPrefab;
     private GameObject _heartPanel; // The player heart image panel
-    private GameObject _bHeartPanel; // The player lost heart image panel
+    private GameObject _emptyHeartPanel; // The player lost heart image panel
     private GameObject _questTrackerPanel;
     private GameObject _requirementUpdaterPanel;
     private GameObject _inventoryPanel;
@@ -109,7 +109,7 @@ public class UIManager : MonoBehaviour
     /// A list containing the amount of lost hearts player has. It also
     /// displays that amount of heart as an image of heart
     /// </summary>
-    private List<GameObject> _numOfBHearts = new List<GameObject>();
+    private List<GameObject> _numOfEmptyHearts = new List<GameObject>();
 
     /// <summary>
     /// A list containing the number of combo counter images
@@ -216,14 +216,14 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds the empty heart slots into the _numOfBHeart list
+    /// Adds the empty heart slots into the _numOfEmptyHearts list
     /// and visualizes it
     /// </summary>
     public void AddEmptyHeart()
     {
-        GameObject bheart = Instantiate(emptyPrefab);
-        bheart.transform.SetParent(_bHeartPanel.transform, false);
-        _numOfBHearts.Add(bheart);
+        GameObject emptyHeart = Instantiate(emptyPrefab);
+        emptyHeart.transform.SetParent(_emptyHeartPanel.transform, false);
+        _numOfEmptyHearts.Add(emptyHeart);
     }
 
     /// <summary>
@@ -271,7 +271,7 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears up all the hearts in the interface (_numOfLives and _numOfBHearts)
+    /// Clears up all the hearts in the interface (_numOfLives and _numOfEmptyHearts)
     /// </summary>
     private void Clear()
     {
@@ -285,11 +285,11 @@ public class UIManager : MonoBehaviour
         _numOfLives.Clear();
 
         //Destroys the empty heart image and removing from the list
-        for (int i = 0; i < _numOfBHearts.Count; i++)
+        for (int i = 0; i < _numOfEmptyHearts.Count; i++)
         {
-            Destroy(_numOfBHearts[i]);
+            Destroy(_numOfEmptyHearts[i]);
         }
-        _numOfBHearts.Clear();
+        _numOfEmptyHearts.Clear();
     }
 
     /// <summary>
@@ -321,7 +321,7 @@ public class UIManager : MonoBehaviour
         _interactionFeedback = GameObject.Find("Interaction_Feedback");
         _interactionFeedbackText = GameObject.Find("Interaction_FeedbackText").GetComponent<Text>();
         _heartPanel = GameObject.Find("Lives_Panel");
-        _bHeartPanel = GameObject.Find("Empty_Lives_Panel");
+        _emptyHeartPanel = GameObject.Find("Empty_Lives_Panel");
         _questTrackerPanel = GameObject.Find("QuestTracker_Panel");
         _requirementUpdaterPanel = GameObject.Find("RequirementUpdater_Panel");
         _console = GameObject.Find("Console");
@@ -365,11 +365,11 @@ public class UIManager : MonoBehaviour
     {
         // counterIndex must be within the number of ComboTracker children, or the list indexer
         // throws.
-        Image comboIndex = _comboCounter[counterIndex].GetComponent<Image>();
+        Image comboImage = _comboCounter[counterIndex].GetComponent<Image>();
         // This green tint with a 1.2 scale marks a filled slot. ResetComboTracker restores the
         // orange tint at a scale of 1.
-        comboIndex.color = new Color(0.6f, 1f, 0.4f, 1f);
-        comboIndex.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
+        comboImage.color = new Color(0.6f, 1f, 0.4f, 1f);
+        comboImage.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
     }
 
     /// <summary>
@@ -378,9 +378,9 @@ public class UIManager : MonoBehaviour
     /// <param name="counterIndex"></param>
     public void ResetComboTracker(int counterIndex)
     {
-        Image comboIndex = _comboCounter[counterIndex].GetComponent<Image>();
-        comboIndex.color = new Color(1f, 0.7f, 0.4f, 1f);
-        comboIndex.transform.localScale = new Vector3(1f, 1f, 1f);
+        Image comboImage = _comboCounter[counterIndex].GetComponent<Image>();
+        comboImage.color = new Color(1f, 0.7f, 0.4f, 1f);
+        comboImage.transform.localScale = new Vector3(1f, 1f, 1f);
     }
 
     /// <summary>

@@ -270,18 +270,18 @@ public class UpgradeBehaviour : MonoBehaviour
 
         // Keys are the stat panel child names collected by SetEquipmentStats; a missing name
         // throws KeyNotFoundException.
-        GameObject _weapon = _statPanel["Weapon"];
+        GameObject weaponStats = _statPanel["Weapon"];
         // In each stat row child 0 shows the current value and child 2 the upgraded one.
-        Text currentEquipmentText = _weapon.transform.GetChild(0).gameObject.GetComponent<Text>();
-        Text upgradedEquipmentText = _weapon.transform.GetChild(2).gameObject.GetComponent<Text>();
+        Text currentEquipmentText = weaponStats.transform.GetChild(0).gameObject.GetComponent<Text>();
+        Text upgradedEquipmentText = weaponStats.transform.GetChild(2).gameObject.GetComponent<Text>();
 
-        GameObject _currentMin = _statPanel["Min Damage"];
-        Text currentMinText = _currentMin.transform.GetChild(0).gameObject.GetComponent<Text>();
-        Text upgradedMinText = _currentMin.transform.GetChild(2).gameObject.GetComponent<Text>();
+        GameObject minDamageStats = _statPanel["Min Damage"];
+        Text currentMinText = minDamageStats.transform.GetChild(0).gameObject.GetComponent<Text>();
+        Text upgradedMinText = minDamageStats.transform.GetChild(2).gameObject.GetComponent<Text>();
 
-        GameObject _currentMax = _statPanel["Max Damage"];
-        Text currentMaxText = _currentMax.transform.GetChild(0).gameObject.GetComponent<Text>();
-        Text upgradedMaxText = _currentMax.transform.GetChild(2).gameObject.GetComponent<Text>();
+        GameObject maxDamageStats = _statPanel["Max Damage"];
+        Text currentMaxText = maxDamageStats.transform.GetChild(0).gameObject.GetComponent<Text>();
+        Text upgradedMaxText = maxDamageStats.transform.GetChild(2).gameObject.GetComponent<Text>();
 
         switch (type)
         {
