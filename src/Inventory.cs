@@ -258,7 +258,7 @@ public class Inventory : MonoBehaviour {
 		// opposite of the current state.
 		_isShowingInventory = !_isShowingInventory;
 
-		GameManager.instance.uiManager.ShowInventory (setActive, rows);//UIConsoleChanged
+		GameManager.instance.uiManager.ShowInventory (setActive, rows);
 
 	}
 
@@ -351,11 +351,11 @@ public class Inventory : MonoBehaviour {
 
 		//Once the id can be found in the right qyest, it will find the quest with the correct object type, with the right ID and add onto the current amount of certain items count
 		int currentAmount = _itemsList [id];
-		GameManager.instance.questManager.CheckForRequirement (Quest.RequirementTypes.COLLECT, id, currentAmount, true);//completeManually = true
+		GameManager.instance.questManager.CheckForRequirement (Quest.RequirementTypes.COLLECT, id, currentAmount, true);//assignAmount = true
 
 		if (_isShowingInventory) {
 		
-			GameManager.instance.uiManager.UpdateInventory (_rows);//UIConsoleChanged
+			GameManager.instance.uiManager.UpdateInventory (_rows);
 			// Keeps the current cursor so refreshing the grid does not jump back to 0,0.
 			ResetNavigation (true);
 		
@@ -386,7 +386,7 @@ public class Inventory : MonoBehaviour {
 
 		if (_isShowingInventory) {
 			
-			GameManager.instance.uiManager.UpdateInventory (_rows); //UIConsoleChanged
+			GameManager.instance.uiManager.UpdateInventory (_rows);
 			ResetNavigation (true);
 			
 		}
